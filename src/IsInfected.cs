@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class IsInfected : MonoBehaviour
+{
+    public bool isInfected;
+    void Start()
+    {
+        
+        }
+
+    void Update()
+    {
+    }
+}

@@ -1,0 +1,87 @@
+using UnityEngine;
+using Mirror;
+using Mirror.Examples.MultipleMatch;
+
+public class Weapon : NetworkBehaviour
+{
+    public Transform myCamera;
+    public GameObject hitObject;
+    public float maxDistance;
+
+    public float healthToRemove;
+
+    public bool canZoom;
+
+    public void Ironsight(float amount, bool yon)
+    {
+        if (yon)
+        {
+            myCamera.GetComponent<Camera>().fieldOfView = amount;
+        }
+        else
+        {
+            if (SaveAndLoadServerBrowser.LoadBrowser().bdQuake == true)
+            {
+                myCamera.GetComponent<Camera>().fieldOfView = 120;
+            }
+            else
+            {
+                myCamera.GetComponent<Camera>().fieldOfView = 90;
+            }
+
+        }
+    }
+
+    public void Fire()
+    {
+        RaycastHit hit;
+            if(Physics.Raycast(new Ray(myCamera.position, myCamera.forward), out hit, maxDistance))
+        {
+            Vector3 hitPoint = hit.point;
+
+            hitObject = hit.collider.gameObject;
+
+            if (hitObject.tag == "Player" && hitObject.GetComponent<NetworkIdentity>() != null)
+            {
+                //Send hit object to server
+                if(hitObject.GetComponent<Infection>() != null)
+                {
+                    CmdTellObject(hitObject);
+                }
+                else
+                {
+                    Debug.Log("Component doesn't exist");
+                }
+
+                
+            }
+        }
+
+
+    }
+
+    //Command client says a server
+    [Command]
+    private void CmdTellObject(GameObject hitObject)
+    {
+        RpcObjectInformed(hitObject);
+    }
+
+    //ClientRpc is an RPC (Remote Procedure Call) that runs on all clients when the server calls it
+    [ClientRpc]
+    private void RpcObjectInformed(GameObject hitObject)
+    {
+        //Here we can say to the hitObject the code that need to change
+        Infection infected  = hitObject.GetComponent<Infection>();
+        if(infected != null)
+        {
+            infected.NetworkInfected = infected.Infected - healthToRemove;
+        }
+        else
+        {
+            Debug.LogError("Infection component is null");
+            
+        }
+        
+    }
+}
