@@ -1,6 +1,5 @@
 using UnityEngine;
 using Mirror;
-using Mirror.Examples.MultipleMatch;
 
 public class Weapon : NetworkBehaviour
 {
@@ -75,7 +74,7 @@ public class Weapon : NetworkBehaviour
         Infection infected  = hitObject.GetComponent<Infection>();
         if(infected != null)
         {
-            infected.NetworkInfected = infected.Infected - healthToRemove;
+            infected.Infected = infected.Infected - healthToRemove;
         }
         else
         {

@@ -1,0 +1,5 @@
+[System.Serializable]
+public class SaveBrowserData
+{
+    public bool bdQuake;
+}

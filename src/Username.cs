@@ -1,0 +1,5 @@
+public class Username
+{
+    // The local player's name, that ScreenName sends
+    public static string Name;
+}
