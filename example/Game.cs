@@ -1,5 +1,4 @@
-// The engine's part: builds the scene and the players as the editor would, runs a frame for each line
-// of typed input and prints what a player sees.
+// The engine's part: builds the scene as the editor would, runs a frame a typed line, prints what a player sees.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -12,18 +11,19 @@ using Object = UnityEngine.Object;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using UnityStandardAssets.Utility;
 
 public class Game
 {
-    public static string[] names;
     public static GameObject[] players;
-    public static GameObject scoreboard, button, ragdoll, spray, gibs;
+    public static GameObject scoreboard, button, ragdoll, spray, gibs, mesh;
     public static TMP_Text health, lookAt;
     static bool shown;
 
     public static void Main(string[] args)
     {
-        Load(args);
+        Application.isMobilePlatform = args.Contains("--mobile");
+        Load(args.Where(a => a != "--mobile").ToArray());
         for (string line; (line = Console.ReadLine()) != null; )
         {
             Play(line);
@@ -33,14 +33,13 @@ public class Game
 
     public static void Load(params string[] playerNames)
     {
-        names = playerNames;
-        Username.Name = names[0];
-        SceneManager.builders["Game"] = Build;
+        Username.Name = playerNames[0];
+        SceneManager.builders["Game"] = () => Build(playerNames);
         SceneManager.LoadScene("Game");
         SceneManager.LoadPending();
     }
 
-    static void Build()
+    static void Build(string[] names)
     {
         NetworkServer.spawned.Clear();
         var listener = new GameObject("Main Camera").AddComponent<AudioListener>();
@@ -56,14 +55,11 @@ public class Game
         scoreboard.SetActive(false);
         hud.AddComponent<tab>().scoreboard = scoreboard;
 
-        var texture = new Texture2D(8, 8);
-        for (int i = 0; i < texture.pixels.Length; i++)
-        {
-            texture.pixels[i] = new Color(1, 1, 1, i % 8 < 4 ? 1 : 0);
-        }
+        var texture = new Texture2D(2, 1);
+        texture.pixels[0] = new Color(1, 1, 1, 1);
         button = new GameObject("ResetButton");
         var image = button.AddComponent<Image>();
-        image.sprite = new Sprite { texture = texture, rect = new Rect(0, 0, 8, 8) };
+        image.sprite = new Sprite { texture = texture, rect = new Rect { width = 2, height = 1 } };
         image.rectTransform.position = new Vector3(100, 100, 0);
         image.rectTransform.sizeDelta = new Vector2(160, 40);
         button.AddComponent<AlphaButtonClickMask>();
@@ -76,12 +72,18 @@ public class Game
         ragdoll = Part("RagdollCamera", new Vector3(0, 2, -5), Quaternion.identity);
         ragdoll.AddComponent<Camera>();
         ragdoll.AddComponent<RagdollCameraController>().target = players[0].transform;
+
+        var standard = new Shader { name = "Standard" };
+        mesh = new GameObject("Mesh");
+        mesh.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material { shader = standard }, new Material { shader = new Shader { name = "Unlit" } } };
+        var shaderSwitch = new GameObject("ShaderSwitch");
+        shaderSwitch.SetActive(false);
+        var replacement = new AutoMobileShaderSwitch.ReplacementDefinition { original = standard, replacement = new Shader { name = "Mobile/Diffuse" } };
+        Serialize(shaderSwitch.AddComponent<AutoMobileShaderSwitch>(), "m_ReplacementList", new AutoMobileShaderSwitch.ReplacementList { items = new[] { replacement } });
+        shaderSwitch.SetActive(true);
     }
 
-    static TMP_Text Text(string name, string tag)
-    {
-        return new GameObject(name) { tag = tag }.AddComponent<TMP_Text>();
-    }
+    static TMP_Text Text(string name, string tag) => new GameObject(name) { tag = tag }.AddComponent<TMP_Text>();
 
     static GameObject Part(string name, Vector3 position, Quaternion rotation)
     {
@@ -91,12 +93,13 @@ public class Game
         return part;
     }
 
-    // The local player at the origin, the others in front of it facing it: the first within 3 m, the rest farther.
+    // The local player at the origin, the others facing it: the first within 3 m, the rest farther.
     static GameObject Player(string name, int i)
     {
-        var at = i == 0 ? new Vector3() : i == 1 ? new Vector3(0, 0, 2) : new Vector3(3 * (i - 1) * (i % 2 == 0 ? 1 : -1), 0, 5);
+        var at = i == 0 ? new Vector3() : i == 1 ? new Vector3(0, 0, 2) : new Vector3(3 * (i - 1), 0, 5);
         var facing = Quaternion.AngleAxis(i == 0 ? 0 : (float)(Math.Atan2(-at.x, -at.z) * 180 / Math.PI), Vector3.up);
         var camera = Part(name + " Camera", at, facing);
+        var eye = camera.transform;
         camera.AddComponent<Camera>();
         camera.AddComponent<QuakeMode>();
         if (i == 0)
@@ -104,7 +107,6 @@ public class Game
             camera.AddComponent<Orbit>();
         }
         var freelook = Part(name + " Freelook", at + facing * new Vector3(0, 0, -10), facing);
-        var inventory = new GameObject("Inventory");
         var flash = new GameObject("MuzzleFlash");
         flash.SetActive(false);
         var nameTag = Text("NameTag", "Untagged").gameObject;
@@ -120,22 +122,22 @@ public class Game
         infection.mainCamera = camera;
         infection.freelookCamera = freelook;
         infection.player = player.AddComponent<CPMPlayer>();
-        infection.inventory = inventory;
+        infection.inventory = new GameObject("Inventory");
         infection.playermodel = worldModel;
         infection.name = player.AddComponent<ScreenName>();
         infection.name.Name = i == 0 ? null : name;
         var pistol = player.AddComponent<weapon_pistol>();
-        pistol.myCamera = camera.transform;
+        pistol.myCamera = eye;
         pistol.muzzleFlash = flash;
         var infect = player.AddComponent<Infect>();
-        infect.myCamera = camera.transform;
+        infect.myCamera = eye;
         infect.mySelf = infection;
         var tag = player.AddComponent<Spray>();
         tag.spray = spray;
-        tag.camera = camera.transform;
+        tag.camera = eye;
         player.AddComponent<DisplayHealth>().playerName = nameTag;
         var getName = player.AddComponent<GetPlayerName>();
-        getName.myCamera = camera.transform;
+        getName.myCamera = eye;
         getName.playerName = nameTag;
         var animation = player.AddComponent<AnimationForPlayer>();
         animation.guy = body;
@@ -152,7 +154,7 @@ public class Game
         return player;
     }
 
-    // What the editor's serializer does for a [SerializeField] private field.
+    // What the editor's serializer does for a private [SerializeField].
     public static void Serialize(object target, string field, object value)
     {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
@@ -166,31 +168,28 @@ public class Game
         Input.axes.Clear();
         foreach (string word in line.Split(' ', StringSplitOptions.RemoveEmptyEntries))
         {
-            string[] parts = word.Split('=', ',');
-            float Number(int k) => float.Parse(parts[k], CultureInfo.InvariantCulture);
-            if (word[0] == '@')
+            var n = word.Split('=', ',').Skip(1).Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+            switch (word[0] == '@' ? "@" : word.Split('=')[0])
             {
-                NetworkClient.localPlayer = players.First(p => p.name == word.Substring(1)).GetComponent<NetworkIdentity>();
-            }
-            else if (parts[0] == "MouseX" || parts[0] == "MouseY")
-            {
-                Input.axes["Mouse " + parts[0][5]] = Number(1);
-            }
-            else if (parts[0] == "mouse")
-            {
-                Input.mousePosition = new Vector3(Number(1), Number(2), 0);
-            }
-            else if (parts[0] == "click")
-            {
-                Clicker.click = new Vector2(Number(1), Number(2));
-            }
-            else if (parts[0] == "wait")
-            {
-                wait = Number(1);
-            }
-            else
-            {
-                held.Add(word);
+                case "@":
+                    NetworkClient.localPlayer = players.First(p => p.name == word.Substring(1)).GetComponent<NetworkIdentity>();
+                    break;
+                case "MouseX":
+                case "MouseY":
+                    Input.axes["Mouse " + word[5]] = n[0];
+                    break;
+                case "mouse":
+                    Input.mousePosition = new Vector3(n[0], n[1], 0);
+                    break;
+                case "click":
+                    Clicker.click = new Vector2(n[0], n[1]);
+                    break;
+                case "wait":
+                    wait = n[0];
+                    break;
+                default:
+                    held.Add(word);
+                    break;
             }
         }
         Input.Hold(held.ToArray());
@@ -208,37 +207,29 @@ public class Game
         var me = players[0];
         var camera = me.GetComponent<weapon_pistol>().myCamera;
         var infection = me.GetComponent<Infection>();
-        var controller = me.GetComponent<CPMPlayer>();
+        var c = infection.player;
         Console.WriteLine($"t={Time.time:F1} HUD: {health.text} | look-at: {lookAt.text}");
         Console.WriteLine("players: " + string.Join(", ", players.Select(p => p.GetComponent<ScreenName>().Name + " " + p.GetComponent<Infection>().Infected)));
-        Console.WriteLine($"camera: fov {camera.GetComponent<Camera>().fieldOfView} facing {camera.forward} | freelook at {infection.freelookCamera.transform.position} | ragdoll at {ragdoll.transform.position}");
-        Console.WriteLine($"fullscreen {Screen.fullScreen}, cursor {Cursor.lockState}, visible {Cursor.visible} | animation {me.GetComponent<AnimationForPlayer>().guysAnimator.state}, "
-            + $"muzzle flash {Shown(me.GetComponent<weapon_pistol>().muzzleFlash.activeSelf)}, inventory {Shown(infection.inventory.activeSelf)}, "
-            + $"speeds {controller.moveSpeed}/{controller.jumpSpeed}/{controller.xMouseSensitivity}/{controller.yMouseSensitivity}");
-        Console.WriteLine($"sprays {Spawned("spray")}, gibs {Spawned("gibs")} | last click: {Clicker.last}");
-        if (scoreboard.activeSelf)
-        {
-            Console.WriteLine("scoreboard:" + scoreboard.GetComponent<TMP_Text>().text.Replace("\n", " "));
-        }
+        Console.WriteLine($"fov {camera.GetComponent<Camera>().fieldOfView}, facing {camera.forward}, freelook at {infection.freelookCamera.transform.position}, ragdoll at {ragdoll.transform.position}");
+        Console.WriteLine($"fullscreen {Screen.fullScreen}, cursor {Cursor.lockState}, visible {Cursor.visible}, animation {me.GetComponent<AnimationForPlayer>().guysAnimator.state}, "
+            + $"flash {me.GetComponent<weapon_pistol>().muzzleFlash.activeSelf}, inventory {infection.inventory.activeSelf}, speeds {c.moveSpeed} {c.jumpSpeed} {c.xMouseSensitivity} {c.yMouseSensitivity}");
+        Console.WriteLine($"sprays {Spawned("spray")}, gibs {Spawned("gibs")}, last click {Clicker.last}" + (scoreboard.activeSelf ? ", scoreboard:" + scoreboard.GetComponent<TMP_Text>().text.Replace('\n', ' ') : ""));
         if (!shown)
         {
             shown = true;
-            foreach (var p in players)
+            foreach (var m in players.Select(p => p.GetComponent<AnimationForPlayer>()))
             {
-                var models = p.GetComponent<AnimationForPlayer>();
-                Console.WriteLine($"{p.name}: body {Shown(models.guy.enabled)}, view models {Shown(models.viewmodels[0].enabled)}, world models {Shown(models.worldmodels[0].enabled)}");
+                Console.WriteLine($"{m.gameObject.name} shows body {m.guy.enabled}, view models {m.viewmodels[0].enabled}, world models {m.worldmodels[0].enabled}");
             }
-            Console.WriteLine($"EventSystem: {Object.FindObjectOfType<EventSystem>() != null} | AudioListener on: "
-                + string.Join(", ", Object.FindObjectsOfType<AudioListener>().Where(a => a.enabled).Select(a => a.gameObject.name).DefaultIfEmpty("none")));
+            Console.WriteLine($"EventSystem {Object.FindObjectOfType<EventSystem>() != null}, listeners on: {string.Join(" ", Object.FindObjectsOfType<AudioListener>().Where(a => a.enabled).Select(a => a.gameObject.name))}, "
+                + $"mesh shaders: {string.Join(" ", mesh.GetComponent<MeshRenderer>().sharedMaterials.Select(m => m.shader.name))}");
         }
     }
-
-    static string Shown(bool shown) => shown ? "shown" : "hidden";
 
     static int Spawned(string prefab) => NetworkServer.spawned.Count(o => o.name.StartsWith(prefab));
 }
 
-// The host's event system: asks the button's raycast filter and, where the click goes through, holds "ResetObject" for the frame.
+// The host's event system: where the button's raycast filter lets a click through, holds "ResetObject".
 public class Clicker : MonoBehaviour
 {
     public static Vector2? click;

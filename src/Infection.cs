@@ -40,6 +40,11 @@ public class Infection : NetworkBehaviour
                 player.xMouseSensitivity = 0;
                 player.yMouseSensitivity = 0;
                 inventory.SetActive(false);
+                if (WasntDead)
+                {
+                    Gib();
+                    WasntDead = false;
+                }
             }
             else
             {
@@ -48,6 +53,7 @@ public class Infection : NetworkBehaviour
                 player.xMouseSensitivity = 100;
                 player.yMouseSensitivity = 100;
                 inventory.SetActive(true);
+                WasntDead = true;
             }
         }
     }

@@ -1,8 +1,7 @@
 // Stand-in for the Standard Assets' cross-platform input: hands to Input.
-namespace UnityStandardAssets.CrossPlatformInput
+namespace UnityStandardAssets.CrossPlatformInput;
+
+public static class CrossPlatformInputManager
 {
-    public static class CrossPlatformInputManager
-    {
-        public static bool GetButtonDown(string name) => UnityEngine.Input.GetButtonDown(name);
-    }
+    public static bool GetButtonDown(string name) => UnityEngine.Input.GetButtonDown(name);
 }

@@ -3,39 +3,32 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace Mirror
+namespace Mirror;
+
+public class NetworkBehaviour : MonoBehaviour
 {
-    public class NetworkBehaviour : MonoBehaviour
-    {
-        public bool isLocalPlayer => NetworkClient.localPlayer != null && NetworkClient.localPlayer.gameObject == gameObject;
-    }
+    public bool isLocalPlayer => NetworkClient.localPlayer != null && NetworkClient.localPlayer.gameObject == gameObject;
+}
 
-    public class NetworkIdentity : MonoBehaviour
-    {
-    }
+public class NetworkIdentity : MonoBehaviour { }
 
-    public static class NetworkClient
-    {
-        public static NetworkIdentity localPlayer;
-    }
+public static class NetworkClient
+{
+    public static NetworkIdentity localPlayer;
+}
 
-    public static class NetworkServer
-    {
-        public static List<GameObject> spawned = new List<GameObject>();
+public static class NetworkServer
+{
+    public static List<GameObject> spawned = new List<GameObject>();
 
-        public static void Spawn(GameObject obj, GameObject owner = null) => spawned.Add(obj);
-    }
+    public static void Spawn(GameObject obj, GameObject owner = null) => spawned.Add(obj);
+}
 
-    public class CommandAttribute : Attribute
-    {
-    }
+public class CommandAttribute : Attribute { }
 
-    public class ClientRpcAttribute : Attribute
-    {
-    }
+public class ClientRpcAttribute : Attribute { }
 
-    public class SyncVarAttribute : Attribute
-    {
-        public string hook;
-    }
+public class SyncVarAttribute : Attribute
+{
+    public string hook;
 }

@@ -1,8 +1,7 @@
 // Stand-in for TextMeshPro: a text component.
-namespace TMPro
+namespace TMPro;
+
+public class TMP_Text : UnityEngine.MonoBehaviour
 {
-    public class TMP_Text : UnityEngine.MonoBehaviour
-    {
-        public string text = "";
-    }
+    public string text = "";
 }

@@ -16,14 +16,9 @@ public class Object
 
     public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
     {
-        var source = original as GameObject;
-        var copy = new GameObject(source.name + "(Clone)") { tag = source.tag, activeSelf = source.activeSelf };
+        var copy = new GameObject(original.name + "(Clone)");
         copy.transform.position = position;
         copy.transform.rotation = rotation;
-        foreach (var c in source.components.Skip(1))
-        {
-            copy.components.Add(c.CopyTo(copy));
-        }
         return copy as T;
     }
 
@@ -81,20 +76,8 @@ public class Component : Object
 {
     public GameObject gameObject;
     public Transform transform => gameObject.transform;
-    public string tag => gameObject.tag;
 
     public T GetComponent<T>() => gameObject.GetComponent<T>();
-
-    internal Component CopyTo(GameObject owner)
-    {
-        var c = (Component)MemberwiseClone();
-        c.gameObject = owner;
-        if (c is Behaviour b)
-        {
-            b.started = false;
-        }
-        return c;
-    }
 }
 
 public class Behaviour : Component
@@ -105,7 +88,7 @@ public class Behaviour : Component
 
 public class MonoBehaviour : Behaviour
 {
-    public void StartCoroutine(IEnumerator routine) => Engine.Resume(this, routine);
+    public void StartCoroutine(IEnumerator routine) => Engine.Resume(routine);
 }
 
 public class WaitForSeconds
@@ -115,17 +98,15 @@ public class WaitForSeconds
     public WaitForSeconds(float seconds) => this.seconds = seconds;
 }
 
-// The host's frame step: Start, Update, then the coroutines that are due.
 public static class Engine
 {
-    public static int frameCount;
-    internal static List<(MonoBehaviour owner, IEnumerator routine, float until, int frame)> routines = new List<(MonoBehaviour, IEnumerator, float, int)>();
+    internal static List<(IEnumerator routine, float until)> routines = new List<(IEnumerator, float)>();
 
-    internal static void Resume(MonoBehaviour owner, IEnumerator routine)
+    internal static void Resume(IEnumerator routine)
     {
         if (routine.MoveNext())
         {
-            routines.Add((owner, routine, Time.time + ((routine.Current as WaitForSeconds)?.seconds ?? 0), frameCount));
+            routines.Add((routine, Time.time + ((routine.Current as WaitForSeconds)?.seconds ?? 0.001f)));
         }
     }
 
@@ -141,13 +122,12 @@ public static class Engine
             Begin(b);
             Call(b, "Update");
         }
-        foreach (var r in routines.Where(r => r.frame < frameCount && Time.time + 1e-4f >= r.until).ToArray())
+        foreach (var r in routines.Where(r => Time.time + 1e-4f >= r.until).ToArray())
         {
             routines.Remove(r);
-            Resume(r.owner, r.routine);
+            Resume(r.routine);
         }
         Time.time += Time.deltaTime;
-        frameCount++;
         Input.down.Clear();
         SceneManagement.SceneManager.LoadPending();
     }
@@ -165,15 +145,7 @@ public static class Engine
 
     public static void Call(object target, string method)
     {
-        for (var t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-            if (m != null)
-            {
-                m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, null, null);
-                return;
-            }
-        }
+        target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(target, BindingFlags.DoNotWrapExceptions, null, null, null);
     }
 }
 
@@ -303,7 +275,7 @@ public class Camera : Behaviour
 
 public enum KeyCode { A, D, E, H, S, T, W, Tab, F11 }
 
-// Keys by their KeyCode name, mouse buttons as Mouse0, Mouse1 ..., and buttons by name.
+// Held: keys by KeyCode name, mouse buttons as Mouse0, and buttons.
 public static class Input
 {
     public static Vector3 mousePosition;
@@ -328,7 +300,7 @@ public static class Input
     public static float GetAxis(string name) => axes.TryGetValue(name, out float v) ? v : 0;
 }
 
-public enum CursorLockMode { None, Locked, Confined }
+public enum CursorLockMode { None, Locked }
 
 public static class Cursor
 {
@@ -356,6 +328,7 @@ public static class Debug
 public static class Application
 {
     public static string persistentDataPath = ".";
+    public static bool isMobilePlatform;
 }
 
 public static class JsonUtility
@@ -366,11 +339,17 @@ public static class JsonUtility
 public class Renderer : Component
 {
     public bool enabled = true;
+    public Material[] sharedMaterials = new Material[0];
 }
 
 public class MeshRenderer : Renderer { }
 
 public class SkinnedMeshRenderer : Renderer { }
+
+public class Material : Object
+{
+    public Shader shader;
+}
 
 public class Shader : Object { }
 
@@ -403,12 +382,7 @@ public class Texture2D : Object
     public bool isReadable = true;
     public Color[] pixels;
 
-    public Texture2D(int width, int height)
-    {
-        this.width = width;
-        this.height = height;
-        pixels = new Color[width * height];
-    }
+    public Texture2D(int width, int height) => (this.width, this.height, pixels) = (width, height, new Color[width * height]);
 
     public Color32[] GetPixels32()
     {
@@ -437,14 +411,12 @@ public class Sprite : Object
 public struct Rect
 {
     public float x, y, width, height;
-
-    public Rect(float x, float y, float width, float height) => (this.x, this.y, this.width, this.height) = (x, y, width, height);
 }
 
 public class RectTransform : Transform
 {
     public Vector2 pivot = new Vector2(0.5f, 0.5f), sizeDelta;
-    public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
+    public Rect rect => new Rect { x = -pivot.x * sizeDelta.x, y = -pivot.y * sizeDelta.y, width = sizeDelta.x, height = sizeDelta.y };
 }
 
 public static class RectTransformUtility

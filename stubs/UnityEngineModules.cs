@@ -28,7 +28,7 @@ namespace UnityEngine.SceneManagement
         public string name;
     }
 
-    // LoadScene empties the scene and runs the builder that the host registered under that name, at the end of the frame.
+    // LoadScene empties the scene and runs the builder registered under its name, at the end of the frame.
     public static class SceneManager
     {
         public static Dictionary<string, Action> builders = new Dictionary<string, Action>();

@@ -8,6 +8,24 @@ namespace UnityStandardAssets.Utility
 
         private void OnEnable()
         {
+            if (!Application.isMobilePlatform)
+            {
+                return;
+            }
+            foreach (Renderer renderer in FindObjectsOfType<Renderer>())
+            {
+                foreach (Material material in renderer.sharedMaterials)
+                {
+                    foreach (ReplacementDefinition definition in m_ReplacementList.items)
+                    {
+                        if (material.shader == definition.original)
+                        {
+                            material.shader = definition.replacement;
+                            break;
+                        }
+                    }
+                }
+            }
         }
 
         [System.Serializable]
