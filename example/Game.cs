@@ -221,7 +221,7 @@ public class Game
             {
                 Console.WriteLine($"{m.gameObject.name} shows body {m.guy.enabled}, view models {m.viewmodels[0].enabled}, world models {m.worldmodels[0].enabled}");
             }
-            Console.WriteLine($"EventSystem {Object.FindObjectOfType<EventSystem>() != null}, listeners on: {string.Join(" ", Object.FindObjectsOfType<AudioListener>().Where(a => a.enabled).Select(a => a.gameObject.name))}, "
+            Console.WriteLine($"EventSystem {Object.FindObjectOfType<EventSystem>() != null}, listeners on: {string.Join(" ", Object.FindObjectsOfType<AudioListener>().Where(a => a.enabled).Select(a => a.gameObject.name).DefaultIfEmpty("none"))}, "
                 + $"mesh shaders: {string.Join(" ", mesh.GetComponent<MeshRenderer>().sharedMaterials.Select(m => m.shader.name))}");
         }
     }
