@@ -197,6 +197,7 @@ public class Game
         for (int frame = (int)Math.Round(wait / Time.deltaTime); frame > 1; frame--)
         {
             Input.Hold();
+            Input.axes.Clear();
             Engine.Frame();
         }
         NetworkClient.localPlayer = players[0].GetComponent<NetworkIdentity>();
