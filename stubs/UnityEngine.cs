@@ -102,6 +102,7 @@ public static class Engine
 {
     internal static List<(IEnumerator routine, float until)> routines = new List<(IEnumerator, float)>();
 
+    // A WaitForSeconds resumes once its time has passed, a yield null at the next frame.
     internal static void Resume(IEnumerator routine)
     {
         if (routine.MoveNext())
