@@ -206,14 +206,15 @@ public class Game
     static void Print()
     {
         var me = players[0];
-        var camera = me.GetComponent<weapon_pistol>().myCamera;
+        var pistol = me.GetComponent<weapon_pistol>();
+        var camera = pistol.myCamera;
         var infection = me.GetComponent<Infection>();
         var c = infection.player;
         Console.WriteLine($"t={Time.time:F1} HUD: {health.text} | look-at: {lookAt.text}");
         Console.WriteLine("players: " + string.Join(", ", players.Select(p => p.GetComponent<ScreenName>().Name + " " + p.GetComponent<Infection>().Infected)));
         Console.WriteLine($"fov {camera.GetComponent<Camera>().fieldOfView}, facing {camera.forward}, freelook at {infection.freelookCamera.transform.position}, ragdoll at {ragdoll.transform.position}");
         Console.WriteLine($"fullscreen {Screen.fullScreen}, cursor {Cursor.lockState}, visible {Cursor.visible}, animation {me.GetComponent<AnimationForPlayer>().guysAnimator.state}, "
-            + $"flash {me.GetComponent<weapon_pistol>().muzzleFlash.activeSelf}, inventory {infection.inventory.activeSelf}, speeds {c.moveSpeed} {c.jumpSpeed} {c.xMouseSensitivity} {c.yMouseSensitivity}");
+            + $"flash {pistol.muzzleFlash.activeSelf}, inventory {infection.inventory.activeSelf}, speeds {c.moveSpeed} {c.jumpSpeed} {c.xMouseSensitivity} {c.yMouseSensitivity}");
         Console.WriteLine($"sprays {Spawned("spray")}, gibs {Spawned("gibs")}, last click {Clicker.last}" + (scoreboard.activeSelf ? ", scoreboard:" + scoreboard.GetComponent<TMP_Text>().text.Replace('\n', ' ') : ""));
         if (!shown)
         {

@@ -256,9 +256,9 @@ public static class Physics
         foreach (var c in Object.FindObjectsOfType<Collider>())
         {
             var o = c.transform.position - ray.origin;
-            float along = Vector3.Dot(o, ray.direction), r2 = c.radius * c.radius, d2 = Vector3.Dot(o, o) - along * along;
+            float along = Vector3.Dot(o, ray.direction), oo = Vector3.Dot(o, o), r2 = c.radius * c.radius, d2 = oo - along * along;
             float t = along - (float)Math.Sqrt(r2 - d2);
-            if (Vector3.Dot(o, o) > r2 && d2 <= r2 && t >= 0 && t <= maxDistance && (hit.collider == null || t < hit.distance))
+            if (oo > r2 && d2 <= r2 && t >= 0 && t <= maxDistance && (hit.collider == null || t < hit.distance))
             {
                 hit = new RaycastHit { point = ray.origin + ray.direction * t, distance = t, collider = c };
             }
