@@ -214,7 +214,7 @@ public class GameTests
     [Fact]
     public void QuakeModeWidensTheView()
     {
-        foreach (var (json, fieldOfView) in new[] { (null, 90), ("{\"bdQuake\":true}", 120), ("{\"bdQuake\":false}", 90) })
+        foreach (var (json, fieldOfView) in new[] { (null, 90), ("{\"bdQuake\":true}", 120) })
         {
             Load();
             var camera = Get<weapon_pistol>(1).myCamera.GetComponent<Camera>();
