@@ -46,7 +46,7 @@ public class Infect : NetworkBehaviour
     {
         RpcObjectInformed(hitObject);
     }
-    [ClientRpc]
+    [Server]
     void RpcObjectInformed(GameObject hitObject)
     {
         Infection infection = hitObject.GetComponent<Infection>();

@@ -66,8 +66,8 @@ public class Weapon : NetworkBehaviour
         RpcObjectInformed(hitObject);
     }
 
-    //ClientRpc is an RPC (Remote Procedure Call) that runs on all clients when the server calls it
-    [ClientRpc]
+    //Server code runs only on the server, whose synced health reaches all clients
+    [Server]
     private void RpcObjectInformed(GameObject hitObject)
     {
         //Here we can say to the hitObject the code that need to change

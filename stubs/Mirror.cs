@@ -1,4 +1,4 @@
-// Stand-in for Mirror in host mode, one process: a Command or ClientRpc runs at once, as it does on a host.
+// Stand-in for Mirror in host mode, one process: a Command runs at once, as it does on a host.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -7,6 +7,7 @@ namespace Mirror;
 
 public class NetworkBehaviour : MonoBehaviour
 {
+    public bool isServer => true;
     public bool isLocalPlayer => NetworkClient.localPlayer != null && NetworkClient.localPlayer.gameObject == gameObject;
 }
 
@@ -26,7 +27,7 @@ public static class NetworkServer
 
 public class CommandAttribute : Attribute { }
 
-public class ClientRpcAttribute : Attribute { }
+public class ServerAttribute : Attribute { }
 
 public class SyncVarAttribute : Attribute
 {
