@@ -20,7 +20,8 @@ public class Infection : NetworkBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        Infected = 100f;
+        if (isServer)
+            Infected = 100f;
     }
 
     // Update is called once per frame
