@@ -155,6 +155,7 @@ public class Transform : Component
     public Vector3 position;
     public Quaternion rotation = Quaternion.identity;
     public Vector3 forward => rotation * Vector3.forward;
+    public Vector3 eulerAngles => new Vector3(0, (float)(Math.Atan2(forward.x, forward.z) * 180 / Math.PI), 0);
 
     public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
     {

@@ -98,12 +98,14 @@ public class GameTests
         Load();
         var infection = Get<Infection>(0);
         var c = infection.player;
+        var eye = infection.mainCamera.transform;
+        eye.rotation = Quaternion.AngleAxis(90, Vector3.up);
         Frame();
-        foreach (var (health, state) in new[] { (0.5f, "0 0 0 0 False"), (1, "8 7 100 100 True") })
+        foreach (var (health, state) in new[] { (0.5f, "0 0 0 0 False 1"), (1, "8 7 100 100 True 1") })
         {
             infection.CmdSetBool(health);
             Frame();
-            Assert.Equal(state, $"{c.jumpSpeed} {c.moveSpeed} {c.xMouseSensitivity} {c.yMouseSensitivity} {infection.inventory.activeSelf}");
+            Assert.Equal(state, $"{c.jumpSpeed} {c.moveSpeed} {c.xMouseSensitivity} {c.yMouseSensitivity} {infection.inventory.activeSelf} {eye.forward.x:F0}");
         }
     }
 
