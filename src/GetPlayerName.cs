@@ -38,5 +38,9 @@ public class GetPlayerName : NetworkBehaviour
                 playerName.GetComponent<TMP_Text>().text = ("");
             }
         }
+        else
+        {
+            playerName.GetComponent<TMP_Text>().text = ("");
+        }
     }
 }
