@@ -19,7 +19,6 @@ public class DisplayHealth : NetworkBehaviour
     public bool showHealthTag = false;
     void Update()
     {
-        GameObject player = NetworkClient.localPlayer?.gameObject;
         playerName.GetComponent<TMP_Text>().text = "<size=16>  HEALTH </size><font=\"halflife2 SDF\">" + GetComponent<Infection>().Infected.ToString();
     }
 }

@@ -27,7 +27,6 @@ public class GetPlayerName : NetworkBehaviour
         Ray centerOfView = new Ray(myCamera.position, myCamera.forward);
         if (Physics.Raycast(centerOfView, out RaycastHit hit, 1000000f))
         {
-            Vector3 hitPos = hit.point;
             GameObject hitObject = hit.collider.gameObject;
             if (hitObject.tag == "Player")
             {

@@ -24,7 +24,6 @@ public class Infect : NetworkBehaviour
                 Ray centerOfView = new Ray(myCamera.position, myCamera.forward);
                 if (Physics.Raycast(centerOfView, out RaycastHit hit, 3f))
                 {
-                    Vector3 hitPos = hit.point;
                     hitObject = hit.collider.gameObject;
                     if (hitObject.tag == "Player" && hitObject.GetComponent<NetworkIdentity>() != null)
                     {

@@ -36,8 +36,7 @@ public class Infection : NetworkBehaviour
             {
                 player.jumpSpeed = 0;
                 player.moveSpeed = 0;
-                Vector3 tempr = new Vector3(0, mainCamera.transform.eulerAngles.y, 90);
-                mainCamera.transform.rotation = Quaternion.Euler(tempr);
+                mainCamera.transform.rotation = Quaternion.Euler(new Vector3(0, mainCamera.transform.eulerAngles.y, 90));
                 player.xMouseSensitivity = 0;
                 player.yMouseSensitivity = 0;
                 inventory.SetActive(false);

@@ -36,8 +36,6 @@ public class Weapon : NetworkBehaviour
         RaycastHit hit;
             if(Physics.Raycast(new Ray(myCamera.position, myCamera.forward), out hit, maxDistance))
         {
-            Vector3 hitPoint = hit.point;
-
             hitObject = hit.collider.gameObject;
 
             if (hitObject.tag == "Player" && hitObject.GetComponent<NetworkIdentity>() != null)

@@ -239,7 +239,6 @@ public struct Ray
 
 public struct RaycastHit
 {
-    public Vector3 point;
     public float distance;
     public Collider collider;
 }
@@ -261,7 +260,7 @@ public static class Physics
             float t = along - (float)Math.Sqrt(r2 - d2);
             if (oo > r2 && d2 <= r2 && t >= 0 && t <= maxDistance && (hit.collider == null || t < hit.distance))
             {
-                hit = new RaycastHit { point = ray.origin + ray.direction * t, distance = t, collider = c };
+                hit = new RaycastHit { distance = t, collider = c };
             }
         }
         return hit.collider != null;
