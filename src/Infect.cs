@@ -43,10 +43,10 @@ public class Infect : NetworkBehaviour
     [Command]
     void CmdTellObject(GameObject hitObject)
     {
-        RpcObjectInformed(hitObject);
+        ObjectInformed(hitObject);
     }
     [Server]
-    void RpcObjectInformed(GameObject hitObject)
+    void ObjectInformed(GameObject hitObject)
     {
         Infection infection = hitObject.GetComponent<Infection>();
         if (infection != null)

@@ -61,12 +61,12 @@ public class Weapon : NetworkBehaviour
     [Command]
     private void CmdTellObject(GameObject hitObject)
     {
-        RpcObjectInformed(hitObject);
+        ObjectInformed(hitObject);
     }
 
     //Server code runs only on the server, whose synced health reaches all clients
     [Server]
-    private void RpcObjectInformed(GameObject hitObject)
+    private void ObjectInformed(GameObject hitObject)
     {
         //Here we can say to the hitObject the code that need to change
         Infection infected  = hitObject.GetComponent<Infection>();
