@@ -16,16 +16,16 @@ public class AnimationForPlayer : NetworkBehaviour
             guy.enabled = false;
             foreach (MeshRenderer viewModel in viewmodels)
                 viewModel.enabled = true;
-            foreach (MeshRenderer viewModel in worldmodels)
-                viewModel.enabled = false;
+            foreach (MeshRenderer worldModel in worldmodels)
+                worldModel.enabled = false;
         }
         else
         {
             foreach (MeshRenderer viewModel in viewmodels)
                 viewModel.enabled = false;
             guy.enabled = true;
-            foreach (MeshRenderer viewModel in worldmodels)
-                viewModel.enabled = true;
+            foreach (MeshRenderer worldModel in worldmodels)
+                worldModel.enabled = true;
         }
     }
     public Infection infection;

@@ -58,9 +58,9 @@ public class Infection : NetworkBehaviour
         }
     }
     [Command]
-    public void CmdSetBool(float myBool)
+    public void CmdSetBool(float infected)
     {
-        Infected = myBool;
+        Infected = infected;
     }
     [Command]
     void Gib() => NetworkServer.Spawn(Instantiate(gibs, transform.position, Quaternion.identity));

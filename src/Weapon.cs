@@ -11,9 +11,9 @@ public class Weapon : NetworkBehaviour
 
     public bool canZoom;
 
-    public void Ironsight(float amount, bool yon)
+    public void Ironsight(float amount, bool zoomIn)
     {
-        if (yon)
+        if (zoomIn)
         {
             myCamera.GetComponent<Camera>().fieldOfView = amount;
         }
@@ -69,10 +69,10 @@ public class Weapon : NetworkBehaviour
     private void ObjectInformed(GameObject hitObject)
     {
         //Here we can say to the hitObject the code that need to change
-        Infection infected  = hitObject.GetComponent<Infection>();
-        if(infected != null)
+        Infection infection = hitObject.GetComponent<Infection>();
+        if(infection != null)
         {
-            infected.Infected = infected.Infected - healthToRemove;
+            infection.Infected = infection.Infected - healthToRemove;
         }
         else
         {
